@@ -8,7 +8,7 @@ namespace UnityEngine
     public static class Engine
     {
         public const float frameTime = 0.02f;       //game time of one frame, in seconds
-        public static float time;
+        private static float time;
         public static readonly List<GameObject> scene = new List<GameObject>();
         private static readonly Dictionary<IEnumerator, float> waiting = new Dictionary<IEnumerator, float>();
 
