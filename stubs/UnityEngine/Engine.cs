@@ -2,6 +2,7 @@
 // frames and game time, with the engine's static services the scripts call. The example drives it.
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -29,7 +30,7 @@ namespace UnityEngine
             {
                 if (obj.activeSelf)
                 {
-                    behaviours.AddRange(obj.components.FindAll(c => c is MonoBehaviour).ConvertAll(c => (MonoBehaviour)c));
+                    behaviours.AddRange(obj.components.OfType<MonoBehaviour>());
                 }
             }
             foreach (MonoBehaviour behaviour in behaviours.FindAll(b => !b.started))
