@@ -55,6 +55,7 @@ public class ItemManager : MonoBehaviour {
     public AudioSource windowSound;
     public AudioSource popUpSound;
     private GameObject currentItem;
+    private IEnumerator warningRoutine;     //the running "Not enough coins" timer, stopped when a new one starts
 
     void Start()
     {
@@ -209,7 +210,7 @@ public class ItemManager : MonoBehaviour {
             progressLabel.GetComponent<Text>().text = "Progress: " + (int)((ownedItems / totalItems) * 100f) + "%";
         }
 
-        if (PlayerPrefs.GetInt("" + items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].itemName) == 0 && items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].doNotUnlockWithCoins)
+        if (items.Count > 0 && PlayerPrefs.GetInt("" + items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].itemName) == 0 && items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].doNotUnlockWithCoins)
         {
             // Shown for unowned items that cannot be bought with coins, so the player knows they
             // must be unlocked another way.
@@ -370,7 +371,12 @@ public class ItemManager : MonoBehaviour {
         else
         {
             buttonSound.Play();
-            StartCoroutine(notEnoughCoins());
+            if (warningRoutine != null)
+            {
+                StopCoroutine(warningRoutine);
+            }
+            warningRoutine = notEnoughCoins();
+            StartCoroutine(warningRoutine);
         }
     }
    

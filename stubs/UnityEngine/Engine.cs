@@ -11,7 +11,7 @@ namespace UnityEngine
         public const float frameTime = 0.02f;       //game time of one frame, in seconds
         private static float time;
         public static readonly List<GameObject> scene = new List<GameObject>();
-        private static readonly Dictionary<IEnumerator, float> waiting = new Dictionary<IEnumerator, float>();
+        internal static readonly Dictionary<IEnumerator, float> waiting = new Dictionary<IEnumerator, float>();
 
         // Empties the scene and its coroutines, as loading another scene does.
         public static void Clear()

@@ -145,6 +145,11 @@ namespace UnityEngine
             Engine.Resume(routine);
         }
 
+        public void StopCoroutine(IEnumerator routine)
+        {
+            Engine.waiting.Remove(routine);
+        }
+
         internal void Call(string methodName)
         {
             MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
