@@ -95,7 +95,7 @@ public class ItemManager : MonoBehaviour {
                 {
                     // Made at the world origin with the prefab's own rotation, then attached to
                     // the platform.
-                    currentItem = Instantiate(items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].prefab, Vector3.zero, items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].prefab.transform.rotation) as GameObject;
+                    currentItem = Instantiate(items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].prefab, Vector3.zero, items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].prefab.transform.rotation);
                     currentItem.transform.parent = rotatingPlatform.transform;
                 }
                 else
@@ -238,7 +238,7 @@ public class ItemManager : MonoBehaviour {
             Destroy(currentItem);
             if (items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].prefab != null)
             {
-                currentItem = Instantiate(items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].prefab, Vector3.zero, items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].prefab.transform.rotation) as GameObject;
+                currentItem = Instantiate(items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].prefab, Vector3.zero, items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].prefab.transform.rotation);
                 currentItem.transform.parent = rotatingPlatform.transform;
             }
             else
@@ -303,7 +303,7 @@ public class ItemManager : MonoBehaviour {
             Destroy(currentItem);
             if (items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].prefab != null)
             {
-                currentItem = Instantiate(items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].prefab, Vector3.zero, items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].prefab.transform.rotation) as GameObject;
+                currentItem = Instantiate(items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].prefab, Vector3.zero, items[PlayerPrefs.GetInt("selectedItem" + managerIndex)].prefab.transform.rotation);
                 currentItem.transform.parent = rotatingPlatform.transform;
             }
             else
